@@ -1,0 +1,11 @@
+using System;
+
+namespace Qualero.LineGene.Commons.Log
+{
+    public interface ILogManager
+    {
+        ILogger GetLogger(string name);
+        ILogger GetLogger(Type type);
+        ILogger GetCurrentClassLogger();
+    }
+}

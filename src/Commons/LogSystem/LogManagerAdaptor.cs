@@ -1,0 +1,88 @@
+using System;
+using System.Reflection;
+
+namespace Qualero.LineGene.Commons.Log
+{
+    internal class LogManagerAdaptor : ILogManager
+    {
+        private delegate ILogger GetLoggerDelegate(string name);
+        private readonly GetLoggerDelegate _getLogger;
+        private LogManagerAdaptor(GetLoggerDelegate getLogger)
+        {
+            this._getLogger = getLogger;
+        }
+        public ILogger GetLogger(Type type)
+        {
+            return this.GetLogger(type.FullName);
+        }
+        public ILogger GetCurrentClassLogger()
+        {
+            System.Diagnostics.StackFrame stackFrame = new System.Diagnostics.StackFrame(1, false);
+            return this.GetLogger(stackFrame.GetMethod().DeclaringType.FullName);
+        }
+        public ILogger GetLogger(string name)
+        {
+            return this._getLogger(name);
+        }
+        public static ILogManager CreateLogManager(Type type)
+        {
+            ILogManager logManager = LogManagerAdaptor.CreateLogManager1(type);
+            if (logManager == null)
+            {
+                logManager = LogManagerAdaptor.CreateLogManager2(type);
+            }
+            return logManager;
+        }
+        private static ILogManager CreateLogManager1(Type type)
+        {
+            MethodInfo method = type.GetMethod("GetLogger", new Type[]
+            {
+                typeof(string)
+            });
+            if (method == null)
+            {
+                return null;
+            }
+            return new LogManagerAdaptor(delegate(string name)
+            {
+                object obj = method.Invoke(null, new object[]
+                {
+                    name
+                });
+                ILogger logger = obj as ILogger;
+                if (logger == null)
+                {
+                    logger = new LoggerAdaptor(obj);
+                }
+                return logger;
+            });
+        }
+        private static ILogManager CreateLogManager2(Type type)
+        {
+            object obj = type.Assembly.CreateInstance(type.FullName);
+            ILogManager logManager = obj as ILogManager;
+            if (logManager == null)
+            {
+                MethodInfo method = obj.GetType().GetMethod("GetLogger", new Type[]
+                {
+                    typeof(string)
+                });
+                LogManagerAdaptor.GetLoggerDelegate getLoggerDelegate = delegate(string name)
+                {
+                    object obj2 = method.Invoke(obj, new object[]
+                    {
+                        name
+                    });
+                    ILogger logger = obj2 as ILogger;
+                    if (logger == null)
+                    {
+                        logger = new LoggerAdaptor(obj2);
+                    }
+                    return logger;
+                };
+                logManager = new LogManagerAdaptor(getLoggerDelegate);
+            }
+            return logManager;
+        }
+    }
+}

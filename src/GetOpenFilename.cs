@@ -1,0 +1,11 @@
+using System.Windows.Forms;
+using Qualero.LineGene;
+
+namespace Qualero.LineGene
+{
+    public interface IGetOpenFilename
+    {
+        string GetFilename();
+        string[] GetFilenames();
+    }
+}

@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+using Qualero.LineGene;
+
+namespace Qualero.LineGene
+{
+    public interface IGetSaveFilename
+    {
+        string GetFilename();
+    }
+}

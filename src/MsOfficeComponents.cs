@@ -1,0 +1,8 @@
+namespace Qualero.LineGene.Commons {
+    public enum MsOfficeComponents {
+        Word,
+        Excel,
+        PowerPoint,
+        Outlook
+    }
+}
