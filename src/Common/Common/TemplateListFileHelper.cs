@@ -90,9 +90,9 @@ namespace Qualero.LineGene
                 string[] getFiles = Directory.GetFiles(dir);
                 foreach (string file in getFiles)
                 {
-                    string cgName = dir.Split('\\').Last();
+                    string cgName = Path.GetFileName(dir);
                     string tpName = null;
-                    List<string> tempLst = file.Split('\\').Last().Split('.').ToList();
+                    List<string> tempLst = Path.GetFileName(file).Split('.').ToList();
                     for (int i = 0; i < tempLst.Count; i++)
                     {
                         if (tempLst[i] != "fqt")
