@@ -32,9 +32,9 @@ namespace Qualero.LineGene
             {
                 intervalMillseconds = timeoutMillseconds;
             }
-            long startTickCount = Environment.TickCount;
             while (timeoutMillseconds > 0 && continueWait())
             {
+                long startTickCount = Environment.TickCount;
                 Thread.Sleep(Math.Min(intervalMillseconds, timeoutMillseconds));
                 long runTime = Environment.TickCount - startTickCount;
                 if (runTime > intervalMillseconds && (runTime < intervalMillseconds + 10000))
