@@ -8,20 +8,8 @@ using Xunit;
 
 namespace Qualero.LineGene.Tests
 {
-    public class ExcelTests : IDisposable
+    public class ExcelTests : TempDirTest
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "lg-excel-" + Guid.NewGuid().ToString("N"));
-
-        public ExcelTests()
-        {
-            Directory.CreateDirectory(this._dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(this._dir, true);
-        }
-
         private static string Text(ISheet sheet, int row, int column)
         {
             IRow r = sheet.GetRow(row);
@@ -32,8 +20,8 @@ namespace Qualero.LineGene.Tests
         [Fact]
         public void ExcelWrapper_FillsACopiedSheetAndSavesUnderANewName()
         {
-            string template = Path.Combine(this._dir, "template.xlsx");
-            string report = Path.Combine(this._dir, "report.xlsx");
+            string template = Path.Combine(this.Dir, "template.xlsx");
+            string report = Path.Combine(this.Dir, "report.xlsx");
             XSSFWorkbook made = new XSSFWorkbook();
             ISheet sheet = made.CreateSheet("Template");
             sheet.CreateRow(0).CreateCell(0).SetCellValue("Title");

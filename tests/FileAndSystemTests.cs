@@ -7,31 +7,19 @@ using Xunit;
 
 namespace Qualero.LineGene.Tests
 {
-    public class FileAndSystemTests : IDisposable
+    public class FileAndSystemTests : TempDirTest
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "lg-files-" + Guid.NewGuid().ToString("N"));
-
-        public FileAndSystemTests()
-        {
-            Directory.CreateDirectory(this._dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(this._dir, true);
-        }
-
         [Fact]
         public void FileHelper_DeletesReadOnlyFiles_AndFindsFreeNames()
         {
-            string path = Path.Combine(this._dir, "run.fqd");
+            string path = Path.Combine(this.Dir, "run.fqd");
             File.WriteAllText(path, "");
-            File.WriteAllText(Path.Combine(this._dir, "run_1.fqd"), "");
-            Directory.CreateDirectory(Path.Combine(this._dir, "out"));
+            File.WriteAllText(Path.Combine(this.Dir, "run_1.fqd"), "");
+            Directory.CreateDirectory(Path.Combine(this.Dir, "out"));
 
-            Assert.Equal(Path.Combine(this._dir, "run_2.fqd"), FileHelper.GetNotExistsFilePath(path));
-            Assert.Equal(Path.Combine(this._dir, "new.fqd"), FileHelper.GetNotExistsFilePath(Path.Combine(this._dir, "new.fqd")));
-            Assert.Equal(Path.Combine(this._dir, "out_1"), FileHelper.GetNotExistsDirPath(Path.Combine(this._dir, "out")));
+            Assert.Equal(Path.Combine(this.Dir, "run_2.fqd"), FileHelper.GetNotExistsFilePath(path));
+            Assert.Equal(Path.Combine(this.Dir, "new.fqd"), FileHelper.GetNotExistsFilePath(Path.Combine(this.Dir, "new.fqd")));
+            Assert.Equal(Path.Combine(this.Dir, "out_1"), FileHelper.GetNotExistsDirPath(Path.Combine(this.Dir, "out")));
             Assert.Equal("a_b", FileHelper.AsFileName(" a/b "));
 
             File.SetAttributes(path, FileAttributes.ReadOnly);
@@ -42,7 +30,7 @@ namespace Qualero.LineGene.Tests
         [Fact]
         public void TemplateList_AddsFoundFilesAndDropsDeletedOnes()
         {
-            string tplDir = Path.Combine(this._dir, "templates");
+            string tplDir = Path.Combine(this.Dir, "templates");
             string plate = Path.Combine(tplDir, "Plate96", "FAM.HEX.fqt");
             string other = Path.Combine(tplDir, "Other", "Std.fqt");
             Directory.CreateDirectory(Path.GetDirectoryName(plate));

@@ -4,23 +4,11 @@ using Xunit;
 
 namespace Qualero.LineGene.Tests
 {
-    public class SettingsTests : IDisposable
+    public class SettingsTests : TempDirTest
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "lg-settings-" + Guid.NewGuid().ToString("N"));
-
-        public SettingsTests()
-        {
-            Directory.CreateDirectory(this._dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(this._dir, true);
-        }
-
         private string Write(params string[] lines)
         {
-            string path = Path.Combine(this._dir, Guid.NewGuid().ToString("N") + ".cfg");
+            string path = Path.Combine(this.Dir, Guid.NewGuid().ToString("N") + ".cfg");
             File.WriteAllLines(path, lines);
             return path;
         }
@@ -51,7 +39,7 @@ namespace Qualero.LineGene.Tests
         [Fact]
         public void MissingFilesAndBadValues_GiveDefaults()
         {
-            string missing = Path.Combine(this._dir, "missing.cfg");
+            string missing = Path.Combine(this.Dir, "missing.cfg");
             TcpPortConfig.SetTcpPort(this.Write("tcp_port=40001"));
             TcpPortConfig.SetTcpPort(missing);
             Assert.Equal(32145, TcpPortConfig.Tcp_Port);

@@ -11,20 +11,9 @@ namespace Qualero.LineGene.Tests
     /// <summary>
     /// Real WinForms dialogs (under Xvfb); each is answered by a timer that works the dialog as a user would.
     /// </summary>
-    public class WinFormsTests : IDisposable
+    public class WinFormsTests : TempDirTest
     {
-        private readonly string _dir = Path.Combine(Path.GetTempPath(), "lg-forms-" + Guid.NewGuid().ToString("N"));
         private string _caption;
-
-        public WinFormsTests()
-        {
-            Directory.CreateDirectory(this._dir);
-        }
-
-        public void Dispose()
-        {
-            Directory.Delete(this._dir, true);
-        }
 
         /// <summary>
         /// When the next dialog shows, types the file name (if any) and clicks the button with the given text.
@@ -76,13 +65,13 @@ namespace Qualero.LineGene.Tests
             string initialDirectory = null;
             IGetSaveFilename save = FileDlgHelper.Save("Run file (*.fqd)|*.fqd", init =>
             {
-                init.DefaultFileName = Path.Combine(this._dir, "run.fqd");
+                init.DefaultFileName = Path.Combine(this.Dir, "run.fqd");
                 initialDirectory = init.InitialDirectory;
             });
-            Assert.Equal(this._dir, initialDirectory);
+            Assert.Equal(this.Dir, initialDirectory);
 
             this.Answer("Save", "result");
-            Assert.Equal(Path.Combine(this._dir, "result.fqd"), save.GetFilename());
+            Assert.Equal(Path.Combine(this.Dir, "result.fqd"), save.GetFilename());
 
             this.Answer("Cancel");
             Assert.Equal(string.Empty, FileDlgHelper.Save("Run file (*.fqd)|*.fqd").GetFilename());
@@ -91,14 +80,14 @@ namespace Qualero.LineGene.Tests
         [Fact]
         public void OpenDialog_GivesOneOrManyFiles_OrEmptyOnCancel()
         {
-            File.WriteAllText(Path.Combine(this._dir, "a.fqd"), "");
-            File.WriteAllText(Path.Combine(this._dir, "b.fqd"), "");
+            File.WriteAllText(Path.Combine(this.Dir, "a.fqd"), "");
+            File.WriteAllText(Path.Combine(this.Dir, "b.fqd"), "");
 
             this.Answer("Open");
-            Assert.Equal(Path.Combine(this._dir, "a.fqd"), FileDlgHelper.Open("Run file (*.fqd)|*.fqd", init => init.FileName = Path.Combine(this._dir, "a.fqd")).GetFilename());
+            Assert.Equal(Path.Combine(this.Dir, "a.fqd"), FileDlgHelper.Open("Run file (*.fqd)|*.fqd", init => init.FileName = Path.Combine(this.Dir, "a.fqd")).GetFilename());
 
             this.Answer("Open", "\"a.fqd\" \"b.fqd\"");
-            Assert.Equal(new[] { "a.fqd", "b.fqd" }, FileDlgHelper.Open("Run file (*.fqd)|*.fqd", init => init.InitialDirectory = this._dir)
+            Assert.Equal(new[] { "a.fqd", "b.fqd" }, FileDlgHelper.Open("Run file (*.fqd)|*.fqd", init => init.InitialDirectory = this.Dir)
                 .GetFilenames().Select(Path.GetFileName).OrderBy(x => x));
 
             this.Answer("Cancel");
