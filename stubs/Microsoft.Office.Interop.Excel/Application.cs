@@ -49,7 +49,6 @@ namespace Microsoft.Office.Interop.Excel
             this.Workbooks = new Workbooks();
             this.ScreenUpdating = true;
             this.DisplayAlerts = true;
-            this.Calculation = XlCalculation.xlCalculationAutomatic;
         }
 
         public bool Visible { get; set; }

@@ -134,7 +134,7 @@ namespace Microsoft.Office.Interop.Excel
         /// <summary>
         /// 在区域的行之前插入同样多的空行，原有的行下移；新行取上一行的格式。
         /// </summary>
-        public object Insert(XlInsertShiftDirection shift, object copyOrigin)
+        public void Insert(XlInsertShiftDirection shift, object copyOrigin)
         {
             ISheet sheet = this._worksheet.Sheet;
             int first = this._row - 1;
@@ -151,13 +151,12 @@ namespace Microsoft.Office.Interop.Excel
                     row.CreateCell(cell.ColumnIndex).CellStyle = cell.CellStyle;
                 }
             }
-            return true;
         }
 
         /// <summary>
         /// 把区域的整行（值、格式、行高）复制到目标区域的行，覆盖目标行原有内容。
         /// </summary>
-        public object Copy(object destination)
+        public void Copy(object destination)
         {
             ISheet sheet = this._worksheet.Sheet;
             Range target = (Range)destination;
@@ -198,7 +197,6 @@ namespace Microsoft.Office.Interop.Excel
                     }
                 }
             }
-            return true;
         }
 
         /// <summary>
