@@ -1,7 +1,9 @@
 using System;
+using System.CodeDom.Compiler;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using Microsoft.CSharp;
 using Qualero.LineGene.Commons.Log;
 using Xunit;
 
@@ -38,6 +40,28 @@ namespace Qualero.LineGene.Tests
             Assert.Contains(",ERROR,Qualero.LineGene.GenericLogHelper,System.InvalidOperationException: " + marker, log[1]);
             Assert.EndsWith(",ERROR,Qualero.LineGene.Tests.LoggingTests,failed " + marker, ReadLines(LogBase + "Error.log").Last());
             Assert.EndsWith(",,,12.5," + marker, ReadLines(LogBase + "Temp.csv").Last());
+        }
+
+        [Fact]
+        public void DefaultLogManager_TakesTheLogManagerOfALogAdaptorDll()
+        {
+            string dll = Path.Combine(Path.GetDirectoryName(typeof(LogManager).Assembly.Location), "LogAdaptor.dll");
+            CompilerResults compiled = new CSharpCodeProvider().CompileAssemblyFromSource(
+                new CompilerParameters(new[] { typeof(LogManager).Assembly.Location }, dll),
+                "using System; using Qualero.LineGene.Commons.Log; public class LogManager : ILogManager {" +
+                " public ILogger GetLogger(string name) { return new SimpleLogger(\"Adaptor.\" + name); }" +
+                " public ILogger GetLogger(Type type) { return null; } public ILogger GetCurrentClassLogger() { return null; } }");
+            Assert.Empty(compiled.Errors);
+            LogManager.Default = null;
+            try
+            {
+                Assert.Equal("Adaptor.Job", ((SimpleLogger)LogManager.Default.GetLogger("Job")).Name);
+            }
+            finally
+            {
+                File.Delete(dll);
+                LogManager.Default = null;
+            }
         }
 
         [Fact]

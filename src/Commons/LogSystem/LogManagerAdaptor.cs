@@ -35,10 +35,10 @@ namespace Qualero.LineGene.Commons.Log
         }
         private static ILogManager CreateLogManager1(Type type)
         {
-            MethodInfo method = type.GetMethod("GetLogger", new Type[]
+            MethodInfo method = type.GetMethod("GetLogger", BindingFlags.Public | BindingFlags.Static, null, new Type[]
             {
                 typeof(string)
-            });
+            }, null);
             if (method == null)
             {
                 return null;
