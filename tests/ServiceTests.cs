@@ -44,6 +44,18 @@ namespace Qualero.LineGene.Tests
         }
 
         [Fact]
+        public void BackgroundService_StartedAndStoppedAtOnce_RefusesASecondStartAndEnds()
+        {
+            CountingService service = new CountingService();
+            service.Start();
+            Assert.Throws<Exception>(() => service.Start());
+            service.Stop();
+
+            Thread.Sleep(50);
+            Assert.False(service.IsRunning);
+        }
+
+        [Fact]
         public void SleepWait_EndsEarlyWhenTheConditionClears_ElseAtTheTimeout()
         {
             bool busy = true;

@@ -77,11 +77,11 @@ namespace Qualero.LineGene.Services
         {
             if (Status == ServiceStatus.NotRun)
             {
+                Status = ServiceStatus.Running;
                 var task = new Task(() =>
                 {
                     try
                     {
-                        Status = ServiceStatus.Running;
                         RunCore();
                     }
                     finally
