@@ -28,8 +28,17 @@ namespace Qualero.LineGene.Commons.Excel.MsImpl {
             this._oldDisplayAlerts = this._excelApp.DisplayAlerts;
             this._excelApp.DisplayAlerts = false;
 
-            this._excelBook = _excelApp.Workbooks.Open(path, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
-                Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+            try {
+                this._excelBook = _excelApp.Workbooks.Open(path, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing,
+                    Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing, Type.Missing);
+            }
+            catch(Exception) {
+                // 打开失败时退出Excel，不留下后台进程
+                this._excelApp.Quit();
+                this.ReleaseObj(this._excelApp);
+                this._excelApp = null;
+                throw;
+            }
 
             this._oldCalculation = this._excelApp.Calculation;
             this._excelApp.Calculation = XlCalculation.xlCalculationManual;
