@@ -1,5 +1,7 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using Xunit;
 
 namespace Qualero.LineGene.Tests
@@ -34,6 +36,25 @@ namespace Qualero.LineGene.Tests
 
             ProgramInfoConfig.SetInstallDevice(this.Write("install_device=1"));
             Assert.Equal(1, ProgramInfoConfig.Install_device);
+        }
+
+        [Fact]
+        public void DecimalSettings_ReadAlikeUnderACommaCulture()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                GainSettingConfig.SetGainConfig(this.Write("GainZoom=1.5"));
+                CalculateConfig.SetThreshold(this.Write("min_threshold=50.5", "max_threshold=400.5", "flr_start_end_diff=250.5"));
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Equal(1.5, GainSettingConfig.GainZoom);
+            Assert.Equal(new[] { 50.5, 400.5, 250.5 }, new[] { CalculateConfig.MinThreshold, CalculateConfig.MaxThreshold, CalculateConfig.FlrStartEndDiff });
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using Qualero.LineGene.Commons.Log;
@@ -60,7 +61,7 @@ namespace Qualero.LineGene
                                 }
                                 else
                                 {
-                                    MinThreshold = Convert.ToDouble(val);
+                                    MinThreshold = Convert.ToDouble(val, CultureInfo.InvariantCulture);
                                 }
                             }
                             else if (key == "max_threshold")
@@ -71,7 +72,7 @@ namespace Qualero.LineGene
                                 }
                                 else
                                 {
-                                    MaxThreshold = Convert.ToDouble(val);
+                                    MaxThreshold = Convert.ToDouble(val, CultureInfo.InvariantCulture);
                                 }
                             }
                             else if (key == "flr_start_end_diff")
@@ -82,7 +83,7 @@ namespace Qualero.LineGene
                                 }
                                 else
                                 {
-                                    FlrStartEndDiff = Convert.ToDouble(val);
+                                    FlrStartEndDiff = Convert.ToDouble(val, CultureInfo.InvariantCulture);
                                 }
                             }
                         }

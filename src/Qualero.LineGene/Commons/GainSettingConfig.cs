@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Text;
 using System.IO;
 using Qualero.LineGene.Commons.Log;
@@ -99,7 +100,7 @@ namespace Qualero.LineGene
                                 }
                                 else
                                 {
-                                    GainZoom = Convert.ToDouble(val);
+                                    GainZoom = Convert.ToDouble(val, CultureInfo.InvariantCulture);
                                 }
                             }
                             else if (key == "CrosstalkFlag")
