@@ -1,15 +1,6 @@
 using System;
 
 namespace Qualero.LineGene {
-    public interface ILocalizedMessageBuilder {
-        ILocalizedMessageBuilder Arg(object argValue);
-        ILocalizedMessageBuilder ArgName(string argName);
-    }
-
-    public interface ILocalizedMessageProvider {
-        string GetMessage(string name);
-    }
-
     public interface IWaitBox {
         void Process(Action<IWaitBoxProcessing> processer, Action<IWaitBoxInitializer> initializer);
         void Process(Action<IWaitBoxProcessing> processer, string title);

@@ -1,0 +1,12 @@
+using System;
+
+namespace Qualero.LineGene {
+    public interface ILocalizedMessageBuilder {
+        ILocalizedMessageBuilder Arg(object argValue);
+        ILocalizedMessageBuilder ArgName(string argName);
+    }
+
+    public interface ILocalizedMessageProvider {
+        string GetMessage(string name);
+    }
+}
