@@ -40,17 +40,17 @@ namespace Qualero.LineGene
                 SetDefaultTcp();
                 if (File.Exists(path))
                 {
-                    string[] psStrs1 = File.ReadAllLines(path, Encoding.UTF8);
-                    foreach (string s1 in psStrs1)
+                    string[] contextAry = File.ReadAllLines(path, Encoding.UTF8);
+                    foreach (string s in contextAry)
                     {
-                        int size = s1.IndexOf('=');
-                        if (size > 0)
+                        int idx = s.IndexOf('=');
+                        if (idx > 0)
                         {
-                            string tempName = s1.Substring(0, size).Trim();
-                            string tempVal = s1.Substring(size + 1).Trim();
-                            if (tempName == "tcp_port")
+                            string key = s.Substring(0, idx).Trim();
+                            string val = s.Substring(idx + 1).Trim();
+                            if (key == "tcp_port")
                             {
-                                if (tempVal != null) _tcp_Port = System.Convert.ToInt32(tempVal);
+                                if (val != null) _tcp_Port = System.Convert.ToInt32(val);
                                 break;
                             }
                         }
