@@ -26,14 +26,14 @@ namespace Qualero.LineGene.Commons.Log
         }
         public static ILogManager CreateLogManager(Type type)
         {
-            ILogManager logManager = LogManagerAdaptor.CreateLogManager1(type);
+            ILogManager logManager = LogManagerAdaptor.CreateLogManagerFromStaticMethod(type);
             if (logManager == null)
             {
-                logManager = LogManagerAdaptor.CreateLogManager2(type);
+                logManager = LogManagerAdaptor.CreateLogManagerFromInstance(type);
             }
             return logManager;
         }
-        private static ILogManager CreateLogManager1(Type type)
+        private static ILogManager CreateLogManagerFromStaticMethod(Type type)
         {
             MethodInfo method = type.GetMethod("GetLogger", BindingFlags.Public | BindingFlags.Static, null, new Type[]
             {
@@ -57,7 +57,7 @@ namespace Qualero.LineGene.Commons.Log
                 return logger;
             });
         }
-        private static ILogManager CreateLogManager2(Type type)
+        private static ILogManager CreateLogManagerFromInstance(Type type)
         {
             object obj = type.Assembly.CreateInstance(type.FullName);
             ILogManager logManager = obj as ILogManager;
@@ -67,20 +67,19 @@ namespace Qualero.LineGene.Commons.Log
                 {
                     typeof(string)
                 });
-                LogManagerAdaptor.GetLoggerDelegate getLoggerDelegate = delegate(string name)
+                logManager = new LogManagerAdaptor(delegate(string name)
                 {
-                    object obj2 = method.Invoke(obj, new object[]
+                    object loggerObj = method.Invoke(obj, new object[]
                     {
                         name
                     });
-                    ILogger logger = obj2 as ILogger;
+                    ILogger logger = loggerObj as ILogger;
                     if (logger == null)
                     {
-                        logger = new LoggerAdaptor(obj2);
+                        logger = new LoggerAdaptor(loggerObj);
                     }
                     return logger;
-                };
-                logManager = new LogManagerAdaptor(getLoggerDelegate);
+                });
             }
             return logManager;
         }
