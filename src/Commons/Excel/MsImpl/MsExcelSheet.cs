@@ -58,32 +58,32 @@ namespace Qualero.LineGene.Commons.Excel.MsImpl {
         }
 
         public void DataTableToExcel(DataTable dt, int rowIndex, int columnIndex, bool containsHeader = false) {
-            int count = dt.Rows.Count;
-            int count2 = dt.Columns.Count;
-            if(count2 == 0) {
+            int rowCount = dt.Rows.Count;
+            int columnCount = dt.Columns.Count;
+            if(columnCount == 0) {
                 return;
             }
             if(containsHeader) {
                 string[] columnValues = (
                    from DataColumn x in dt.Columns
-                   select x.ColumnName).ToArray<string>();
+                   select x.ColumnName).ToArray();
                 this.SetRowText(rowIndex, columnValues, columnIndex);
                 rowIndex++;
             }
-            if(count == 0) {
+            if(rowCount == 0) {
                 return;
             }
-            string[,] array = new string[count, count2];
-            for(int i = 0;i < count;i++) {
-                for(int j = 0;j < count2;j++) {
+            string[,] array = new string[rowCount, columnCount];
+            for(int i = 0;i < rowCount;i++) {
+                for(int j = 0;j < columnCount;j++) {
                     array[i, j] = dt.Rows[i][j].ToString();
                 }
             }
-            this.GetRange(rowIndex, columnIndex, count, count2).Value = array;
+            this.GetRange(rowIndex, columnIndex, rowCount, columnCount).Value = array;
         }
 
         public Range GetRange(int rowIndex, int columnIndex, int rowCount, int columnCount) {
-            this._excelRange = (_excelSheet.Cells[rowIndex + 1, columnIndex + 1] as Range);
+            this._excelRange = _excelSheet.Cells[rowIndex + 1, columnIndex + 1] as Range;
             this._excelRange = this._excelRange.Resize[rowCount, columnCount];
             return this._excelRange;
         }

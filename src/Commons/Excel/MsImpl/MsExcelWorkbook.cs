@@ -59,11 +59,11 @@ namespace Qualero.LineGene.Commons.Excel.MsImpl {
         }
 
         public void SetActiveSheet(string sheetName) {
-            (((this._excelBook.Sheets[sheetName]) as Worksheet)).Select();
+            (this._excelBook.Sheets[sheetName] as Worksheet).Select();
         }
 
         public void SetActiveSheet(int sheetIndex) {
-            (((this._excelBook.Sheets[sheetIndex + 1]) as Worksheet)).Select();
+            (this._excelBook.Sheets[sheetIndex + 1] as Worksheet).Select();
         }
 
         public ExcelSheet GetActiveSheet() {
@@ -71,11 +71,11 @@ namespace Qualero.LineGene.Commons.Excel.MsImpl {
         }
 
         public ExcelSheet GetSheet(string sheetName) {
-            return new MsExcelSheet(((this._excelBook.Sheets[sheetName]) as Worksheet));
+            return new MsExcelSheet(this._excelBook.Sheets[sheetName] as Worksheet);
         }
 
         public ExcelSheet GetSheet(int sheetIndex) {
-            return new MsExcelSheet(((this._excelBook.Sheets[sheetIndex + 1]) as Worksheet));
+            return new MsExcelSheet(this._excelBook.Sheets[sheetIndex + 1] as Worksheet);
         }
 
         public int GetSheetCount() {
