@@ -57,7 +57,7 @@ namespace Qualero.LineGene
             else
             {
                 int index = fileContent.IndexOf(findItem);
-                fileContent[index] = category + "," + templateName + "," + tempPath + "," + PlateType.ToString(); ;
+                fileContent[index] = category + "," + templateName + "," + tempPath + "," + PlateType.ToString();
             }
         }
         /// <summary>
@@ -87,23 +87,23 @@ namespace Qualero.LineGene
             string[] dirs = Directory.GetDirectories(tplDir);
             foreach (string dir in dirs)
             {
-                string[] getFiles = Directory.GetFiles(dir);
-                foreach (string file in getFiles)
+                string[] files = Directory.GetFiles(dir);
+                foreach (string file in files)
                 {
                     string cgName = Path.GetFileName(dir);
                     string tpName = null;
-                    List<string> tempLst = Path.GetFileName(file).Split('.').ToList();
-                    for (int i = 0; i < tempLst.Count; i++)
+                    List<string> nameParts = Path.GetFileName(file).Split('.').ToList();
+                    for (int i = 0; i < nameParts.Count; i++)
                     {
-                        if (tempLst[i] != "fqt")
+                        if (nameParts[i] != "fqt")
                         {
                             if (i == 0)
                             {
-                                tpName += tempLst[0];
+                                tpName += nameParts[0];
                             }
                             else
                             {
-                                tpName += "." + tempLst[i];
+                                tpName += "." + nameParts[i];
                             }
                         }
                     }
@@ -147,8 +147,8 @@ namespace Qualero.LineGene
                             fileContent.RemoveAt(i);
                             continue;
                         }
-                        string[] type = fileContent[i].Split(',');
-                        if (type.Count() >= 3 && !File.Exists(Path.Combine(relativePaths, type[2])))
+                        string[] fields = fileContent[i].Split(',');
+                        if (fields.Count() >= 3 && !File.Exists(Path.Combine(relativePaths, fields[2])))
                         {
                             fileContent.RemoveAt(i);
                         }
