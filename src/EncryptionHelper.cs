@@ -54,15 +54,15 @@ namespace Qualero.LineGene
         #endregion
 
         #region DES加密
-        private static byte[] Keys = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
+        private static byte[] DESIV = { 0x01, 0x02, 0x03, 0x04, 0x05, 0x06, 0x07, 0x08 };
         // 加密字符串
-        private static string GetDESRandomString = "CHANGEME";
+        private static string DESKey = "CHANGEME";
 
         public string EncryptDES(string encryptString)
         {
             try { 
-                byte[] rgbKey = Encoding.UTF8.GetBytes(GetDESRandomString.Substring (0,8));
-                byte[] rgbIV = Keys;
+                byte[] rgbKey = Encoding.UTF8.GetBytes(DESKey.Substring (0,8));
+                byte[] rgbIV = DESIV;
                 byte[] inputByteArray = Encoding.UTF8.GetBytes(encryptString);
                 DESCryptoServiceProvider dCSP = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
@@ -85,8 +85,8 @@ namespace Qualero.LineGene
         {
             try
             {
-                byte[] rgbKey = Encoding.UTF8.GetBytes(EncryptionHelper.GetDESRandomString);
-                byte[] rgbIV = Keys;
+                byte[] rgbKey = Encoding.UTF8.GetBytes(EncryptionHelper.DESKey);
+                byte[] rgbIV = DESIV;
                 byte[] inputByteArray = Convert.FromBase64String(decryptString);
                 DESCryptoServiceProvider DCSP = new DESCryptoServiceProvider();
                 MemoryStream mStream = new MemoryStream();
