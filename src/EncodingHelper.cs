@@ -8,13 +8,13 @@ namespace Qualero.LineGene
         /// <summary>
         /// 如果指定名字的字符集不存在，则返回默认字符集
         /// </summary>
-        /// <param name="firstName"></param>
+        /// <param name="encodingName"></param>
         /// <returns></returns>
-        public static Encoding GetEncoding(String firstName, Encoding defaultEncoding)
+        public static Encoding GetEncoding(String encodingName, Encoding defaultEncoding)
         {
             try
             {
-                return Encoding.GetEncoding(firstName);
+                return Encoding.GetEncoding(encodingName);
             }
             catch (Exception)
             {

@@ -43,7 +43,7 @@ namespace Qualero.LineGene
             return this._fileName;
         }
 
-        public string Filer
+        public string Filter
         {
             get
             { return _saveFileDialog.Filter; }

@@ -20,13 +20,13 @@ namespace Qualero.LineGene
         /// </summary>
         public static readonly string JA = "ja";
 
-        private static IList<ILocalizedMessageProvider> _messsageProviders = new List<ILocalizedMessageProvider>();
+        private static IList<ILocalizedMessageProvider> _messageProviders = new List<ILocalizedMessageProvider>();
 
-        public static void RegistryLocalizedMessageProvider(ILocalizedMessageProvider messsageProvider)
+        public static void RegistryLocalizedMessageProvider(ILocalizedMessageProvider messageProvider)
         {
             // 最先加入的优先级最高（这个是为了让界面消息的文件优先于其它组件的消息）
-            if (!_messsageProviders.Contains(messsageProvider))
-                _messsageProviders.Insert(0, messsageProvider);
+            if (!_messageProviders.Contains(messageProvider))
+                _messageProviders.Insert(0, messageProvider);
         }
 
         public static string GetMessage(string name, params object[] args)
@@ -94,7 +94,7 @@ namespace Qualero.LineGene
         public static String GetMessageIfCannotFoundReturnNull(String name)
         {
             string msg = null;
-            foreach (ILocalizedMessageProvider p in _messsageProviders)
+            foreach (ILocalizedMessageProvider p in _messageProviders)
             {
                 msg = p.GetMessage(name);
                 if (msg != null)
