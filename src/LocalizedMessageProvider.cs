@@ -79,8 +79,7 @@ namespace Qualero.LineGene
         /// </param>
         public void Registry(Assembly includeEmbedMessageFileAssembly, Action<List<String>> filter2sort = null)
         {
-            Assembly assm = includeEmbedMessageFileAssembly;
-            string[] resNames = assm.GetManifestResourceNames();
+            string[] resNames = includeEmbedMessageFileAssembly.GetManifestResourceNames();
             List<String> msgFiles = new List<String>();
             foreach (string f in resNames)
             {
@@ -94,7 +93,7 @@ namespace Qualero.LineGene
 
             foreach (string f in msgFiles)
             {
-                using (StreamReader reader = new StreamReader(assm.GetManifestResourceStream(f), Encoding.UTF8))
+                using (StreamReader reader = new StreamReader(includeEmbedMessageFileAssembly.GetManifestResourceStream(f), Encoding.UTF8))
                     Registry(reader, f);
             }
         }
